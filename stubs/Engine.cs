@@ -153,7 +153,7 @@ namespace UnityEngine {
 		Transform _parent;
 		internal List<Transform> children = new ();
 
-		public Transform parent { get => _parent; set => SetParent (value); }
+		public Transform parent => _parent;
 
 		public void SetParent (Transform p, bool worldPositionStays = true) {
 			Vector3 pos = position;
