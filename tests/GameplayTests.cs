@@ -40,11 +40,13 @@ public class GameplayTests : Play {
 	[Fact]
 	public void PickupsPayChargeAndWin () {
 		Enter (0);
-		Do ("drive 30 5", "pickup TwentyFiveCoins", "pickup FiftyCoins", "pickup HundredCoins", "pickup FiveHundredCoins");
+		Do ("drive 30 5", "pickup Battery");
+		Assert.Equal (100f, Car.totalEnergy);
+		Assert.Equal ("EnergyBuzz", Car.GetComponentInChildren<AudioSource> ().name);
+		// Each sound is gone once it has played.
+		Do ("drive 30 1.1", "pickup TwentyFiveCoins", "pickup FiftyCoins", "pickup HundredCoins", "pickup FiveHundredCoins");
 		Assert.Equal (675, Car.totalCoins);
 		Assert.Equal ("EarnedCoin", Car.GetComponentInChildren<AudioSource> ().name);
-		Do ("pickup Battery");
-		Assert.Equal (100f, Car.totalEnergy);
 		Assert.StartsWith ("coins 55675 |", Do ("pickup MagicBox"));
 		Assert.Contains ("Game over: Win", log.ToString ());
 	}
