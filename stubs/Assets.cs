@@ -8,16 +8,27 @@ namespace UnityEngine {
 	public static class PlayerPrefs {
 		public static string file = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.LocalApplicationData), "TCS", "PlayerPrefs.json");
 
-		static Dictionary<string, string> Read () => File.Exists (file) ? JsonSerializer.Deserialize<Dictionary<string, string>> (File.ReadAllText (file)) : new ();
+		static Dictionary<string, string> prefs;
+		static string loaded;
 
-		static void Save (Dictionary<string, string> prefs) {
+		// Read from the file once, then kept in memory.
+		static Dictionary<string, string> Read () {
+			if (loaded != file) {
+				prefs = File.Exists (file) ? JsonSerializer.Deserialize<Dictionary<string, string>> (File.ReadAllText (file)) : new ();
+				loaded = file;
+			}
+			return prefs;
+		}
+
+		static void Save (Dictionary<string, string> saved) {
+			prefs = saved;
+			loaded = file;
 			Directory.CreateDirectory (Path.GetDirectoryName (file));
 			File.WriteAllText (file, JsonSerializer.Serialize (prefs));
 		}
 
 		static void Set (string key, string value) {
-			Dictionary<string, string> prefs = Read ();
-			prefs [key] = value;
+			Read () [key] = value;
 			Save (prefs);
 		}
 

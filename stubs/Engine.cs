@@ -43,8 +43,7 @@ namespace UnityEngine {
 			return copy;
 		}
 
-		public static T FindObjectOfType<T> () where T : Object =>
-			Engine.objects.Where (g => g.live).SelectMany (g => g.components).OfType<T> ().FirstOrDefault ();
+		public static T FindObjectOfType<T> () where T : Object => Engine.Components<T> ().FirstOrDefault ();
 
 		public static void Destroy (GameObject obj) {
 			foreach (MonoBehaviour b in obj.Behaviours ())
@@ -221,7 +220,10 @@ namespace UnityEngine {
 			}
 		}
 
-		static List<MonoBehaviour> Live () => objects.Where (g => g.live).SelectMany (g => g.components.OfType<MonoBehaviour> ()).ToList ();
+		static List<MonoBehaviour> Live () => Components<MonoBehaviour> ().ToList ();
+
+		// The components of the scene's active objects.
+		internal static IEnumerable<T> Components<T> () => objects.Where (g => g.live).SelectMany (g => g.components).OfType<T> ();
 	}
 }
 

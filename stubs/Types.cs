@@ -102,7 +102,7 @@ namespace UnityEngine {
 		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) {
 			hit = default;
 			Vector3 d = direction.normalized;
-			foreach (BoxCollider box in Engine.objects.Where (g => g.live).SelectMany (g => g.components.OfType<BoxCollider> ())) {
+			foreach (BoxCollider box in Engine.Components<BoxCollider> ()) {
 				Vector3 min = box.transform.position + box.center - box.size * 0.5f, max = min + box.size;
 				float enter = float.NegativeInfinity, exit = maxDistance;
 				for (int i = 0; i < 3; i++) {
