@@ -71,7 +71,7 @@ public static class Host {
 	public static string Execute (string line) {
 		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		string scene = Engine.scene;
-		var menu = Object.FindObjectOfType<TCS_MenuHandlerMainMenu> ();
+		TCS_MenuHandlerMainMenu menu = TCS_MenuHandlerMainMenu.Instance;
 		try {
 			if (menu)
 				Click (menu, words);
@@ -96,7 +96,8 @@ public static class Host {
 		switch (words [0]) {
 		case "drive":
 			car.GetComponent<Rigidbody> ().velocity = new Vector3 (0f, 0f, float.Parse (words [1]) / 3.6f);
-			for (float t = Time.deltaTime; t < float.Parse (words [2]) && car; t += Time.deltaTime)
+			float seconds = float.Parse (words [2]);
+			for (float t = Time.deltaTime; t < seconds && car; t += Time.deltaTime)
 				Engine.RunFrame ();
 			break;
 		case "pickup":
@@ -122,7 +123,7 @@ public static class Host {
 
 	// One line of what the screen shows.
 	public static string Screen () {
-		var menu = Object.FindObjectOfType<TCS_MenuHandlerMainMenu> ();
+		TCS_MenuHandlerMainMenu menu = TCS_MenuHandlerMainMenu.Instance;
 		if (menu) {
 			IEnumerable<string> open = typeof (TCS_MenuHandlerMainMenu).GetFields ().Where (f => f.Name.EndsWith ("Menu") && ((GameObject)f.GetValue (menu)).activeSelf).Select (f => f.Name);
 			string line = "coins " + menu.coinsText.text + " | open " + string.Join (",", open) + " | bar " + (menu.Bar.activeSelf ? "on" : "off");
