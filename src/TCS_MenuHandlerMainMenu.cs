@@ -121,7 +121,7 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour {
 		// One instance per vehicle is spawned up front and kept inactive; list order matches
 		// vehicles, so vehicleIndex addresses both.
 		for (int i = 0; i < TCS_PlayerVehicles.Instance.vehicles.Length; i++) {
-			GameObject spawnedVehicle = Instantiate (TCS_PlayerVehicles.Instance.vehicles [i].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation) as GameObject;
+			GameObject spawnedVehicle = Instantiate (TCS_PlayerVehicles.Instance.vehicles [i].vehicle, spawnTransform.position, spawnTransform.rotation);
 			// Showroom copies must not drive; DontRequireReceiver avoids an error on prefabs
 			// without that handler.
 			spawnedVehicle.SendMessage ("DisableController", SendMessageOptions.DontRequireReceiver);

@@ -75,8 +75,8 @@ public class TCS_PlayerHandler : MonoBehaviour {
 
                     // Adding overspeed as total earned coins.
                     if (overSpeedCoins != 0) {
-						totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
-						TCS_Viewport.Instance.ShowPoints (Mathf.CeilToInt((float)overSpeedCoins));
+						totalCoins += overSpeedCoins;
+						TCS_Viewport.Instance.ShowPoints (overSpeedCoins);
                         overSpeedCoins = 0;
 						overSpeedCoinsFloat = 0;
                     }
@@ -101,8 +101,8 @@ public class TCS_PlayerHandler : MonoBehaviour {
 
 					// Adding overspeed as total earned coins.
 					if (overSpeedCoins != 0) {
-						totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
-						TCS_Viewport.Instance.ShowPoints (Mathf.CeilToInt((float)overSpeedCoins));
+						totalCoins += overSpeedCoins;
+						TCS_Viewport.Instance.ShowPoints (overSpeedCoins);
 						overSpeedCoins = 0;
 						overSpeedCoinsFloat = 0;
 					}
@@ -134,7 +134,7 @@ public class TCS_PlayerHandler : MonoBehaviour {
 		if (totalEnergy < 0) {
 
 			// Adding overspeed as total earned coins.
-			totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
+			totalCoins += overSpeedCoins;
 			overSpeedCoins = 0;
 			overSpeedCoinsFloat = 0;
 
@@ -241,8 +241,8 @@ public class TCS_PlayerHandler : MonoBehaviour {
 
                 // Bonus is 100 times combo/1.5, clamped to 1 to 20: combo 1 gives 100, 3 gives
                 // 200, 30 or more gives 2000.
-                TCS_Viewport.Instance.ShowPoints((int)((100) * Mathf.Clamp((((float)combo) / 1.5f), 1f, 20f)));
-                totalCoins += (int)((100) * Mathf.Clamp((((float)combo) / 1.5f), 1f, 20f));
+                TCS_Viewport.Instance.ShowPoints((int)(100 * Mathf.Clamp(combo / 1.5f, 1f, 20f)));
+                totalCoins += (int)(100 * Mathf.Clamp(combo / 1.5f, 1f, 20f));
 
                 currentTrafficCarNameLeft = null;
 
@@ -271,8 +271,8 @@ public class TCS_PlayerHandler : MonoBehaviour {
                 // Playing near miss sound.
 				RCC_CreateAudioSource.NewAudioSource (gameObject, TCS_Properties.Instance.nearMissAudioClip.name, 0f, 0f, 0.25f, TCS_Properties.Instance.nearMissAudioClip, false, true, true);
 
-				TCS_Viewport.Instance.ShowPoints((int)((100) * Mathf.Clamp((((float)combo) / 1.5f), 1f, 20f)));
-				totalCoins += (int)((100) * Mathf.Clamp((((float)combo) / 1.5f), 1f, 20f));
+				TCS_Viewport.Instance.ShowPoints((int)(100 * Mathf.Clamp(combo / 1.5f, 1f, 20f)));
+				totalCoins += (int)(100 * Mathf.Clamp(combo / 1.5f, 1f, 20f));
 
 				currentTrafficCarNameRight = null;
 
@@ -309,7 +309,7 @@ public class TCS_PlayerHandler : MonoBehaviour {
 			if (col.gameObject.layer == LayerMask.NameToLayer ("TrafficCar")) {
 
                 // Adding overspeed as total earned coins.
-                totalCoins += Mathf.CeilToInt((float)overSpeedCoins);
+                totalCoins += overSpeedCoins;
                 overSpeedCoins = 0;
                 overSpeedCoinsFloat = 0;
 
@@ -336,7 +336,7 @@ public class TCS_PlayerHandler : MonoBehaviour {
 		// Places the body so that wheel rests on the ground: hit height plus offset plus radius
 		// plus half the suspension travel. Nothing moves if no ground lies within 10 m below.
 		if (Physics.Raycast (col.transform.position, -Vector3.up, out hit, 10f))
-			transform.position = new Vector3 (transform.position.x, hit.point.y + gap + (col.radius / 1f) + (col.suspensionDistance / 2f), transform.position.z);
+			transform.position = new Vector3 (transform.position.x, hit.point.y + gap + col.radius + (col.suspensionDistance / 2f), transform.position.z);
 
 	}
 

@@ -58,7 +58,6 @@ namespace UnityEngine {
 
 	public sealed class GameObject : Object {
 		public Transform transform;
-		public GameObject gameObject => this;
 		public string tag = "Untagged";
 		public int layer;
 		public bool activeSelf { get; internal set; } = true;
