@@ -254,10 +254,10 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour {
 		PlayerPrefs.SetInt ("SelectedVehicleIndex", vehicleIndex);
 	}
 
-	// Selecting Scene index.
-	public void SelectScene (string selectedLevelIndex) {
-		// Stores a scene name despite the parameter name; StartScene loads it by that string.
-		PlayerPrefs.SetString ("SceneIndex", selectedLevelIndex);
+	// Selecting the scene.
+	public void SelectScene (string selectedSceneName) {
+		// StartScene loads it by that name.
+		PlayerPrefs.SetString ("SceneIndex", selectedSceneName);
 	}
 
 	/// <summary>
@@ -398,9 +398,9 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour {
     /// <summary>
     /// Buys coins.
     /// </summary>
-    /// <param name="a">Coin amount</param>
-    public void BuyCoins (int a) {
-		PlayerPrefs.SetInt("PlayerCoins", playerCoins + a);
+    /// <param name="amount">Coin amount</param>
+    public void BuyCoins (int amount) {
+		PlayerPrefs.SetInt("PlayerCoins", playerCoins + amount);
 	}
 
 	/// <summary>
